@@ -29,9 +29,8 @@ public class c2C : MonoBehaviour
             mainMgr.instance.nowSelectObj = this.gameObject;
             transform.Find("CanvasC").gameObject.SetActive(true);
             transform.Find("CanvasC").Find("giveCoinBtn").gameObject.SetActive(true);
-            // A listener is added on every entry and only removed after a successful purchase, so
-            // repeated entries without buying stack listeners, and one click can run several of
-            // them.
+            // Clears the listener of an earlier entry, so one click pays once.
+            giveCoinBtn.onClick.RemoveAllListeners();
             giveCoinBtn.onClick.AddListener(() =>
             {
                 if (mainMgr.instance.player.coin >= openPrice)

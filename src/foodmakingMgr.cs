@@ -257,18 +257,20 @@ public class foodmakingMgr : MonoBehaviour
     {
         isCountDowning = true;
         runtime_CountdownText.gameObject.SetActive(true);
-        // Example: 90 seconds gives m=1, s=30, but the loop resets s to 60 for each minute, so
-        // only whole minutes count and the leftover seconds are ignored.
+        // Example: 90 seconds gives m=1, s=30; the 30 seconds run first, then each minute as 60.
         m = CountdownTimeSec / 60;
         s = CountdownTimeSec % 60;
         f = 0;
 
         runtime_CountdownText.text = m + ":" + s + ":" + f;
 
-        while (m > 0)
+        while (m > 0 || s > 0)
         {
-            m--;
-            s = 60;
+            if (s == 0)
+            {
+                m--;
+                s = 60;
+            }
             while (s > 0)
             {
                 s--;

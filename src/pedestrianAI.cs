@@ -85,9 +85,8 @@ public class pedestrianAI : MonoBehaviour
                     rb.velocity = new Vector2(moveSpd * dir, 0);
                     animator.Play("walk");
 
-                    // Stops walking early when the velocity is not positive; walking left always
-                    // has negative x, so left walks end after one step.
-                    if (rb.velocity.x > 0.001f) yield return new WaitForSeconds(1.0f / 60);
+                    // Stops walking early when the speed drops to zero, in either direction.
+                    if (Mathf.Abs(rb.velocity.x) > 0.001f) yield return new WaitForSeconds(1.0f / 60);
                     else break;
                 }
             }
