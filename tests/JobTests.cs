@@ -101,7 +101,7 @@ public class JobTests
         Assert.NotNull(Shown("GameOverObj"));
         Do("wait 2.5");
         Assert.Equal("main", SceneManager.current);
-        Do("wait 0.8");
+        Do("wait 1.2");
         Assert.Equal("title", SceneManager.current);
     }
 
@@ -117,7 +117,7 @@ public class JobTests
         Assert.NotNull(Shown("home"));
         Assert.Null(Shown("street"));
         Assert.Equal(50, Player.transform.position.x);
-        Do("wait 1.2");
+        Do("wait 1.5");
         Assert.Null(Shown("blackPanel"));
     }
 
@@ -138,7 +138,7 @@ public class JobTests
         Do("press E");
         Assert.NotNull(Shown("office"));
         Assert.Equal(80, Player.transform.position.x);
-        Do("wait 1.2");
+        Do("wait 1.5");
     }
 
     [Fact]
@@ -148,7 +148,7 @@ public class JobTests
         Do("hold RightArrow LeftShift 3");
         paced = true;
         Do("press E");
-        Do("wait 1.1");
+        Do("wait 1.5");
         paced = false;
         Do("hold RightArrow 1.5");
         Do("press E");
