@@ -38,8 +38,9 @@ public class ConvenienceStore : MonoBehaviour
             mainMgr.instance.player.delegate_Ekey = null;
             mainMgr.instance.nowSelectObj = null;
             mainMgr.instance.EkeyObj.SetActive(false);
-            // Leaving range also hides the store UI, so it cannot stay open after the player walks
-            // away.
+            // Leaving range also hides the store UI and stops an opening still waiting, so it
+            // cannot stay open after the player walks away.
+            StopAllCoroutines();
             transform.Find("Canvas").gameObject.SetActive(false);
         }
     }

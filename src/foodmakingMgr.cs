@@ -126,24 +126,29 @@ public class foodmakingMgr : MonoBehaviour
             
             
             int num1 =0, num2 =0;
+            List<Transform> order = new List<Transform>();
             foreach (Transform i in indentT)
             {
-                if (i.gameObject.activeSelf) num1++;
+                if (i.gameObject.activeSelf)
+                {
+                    num1++;
+                    order.Add(i);
+                }
             }
             foreach (Transform i in finishIndentT)
             {
                 if (i.gameObject.activeSelf) num2++;
             }
 
-            // A different item count always counts as a fail; otherwise the items must match in
-            // name and in child order.
+            // A different item count always counts as a fail; otherwise the items must match the
+            // order's shown items in name and in order.
             if (num1 != num2) fail++;
             else
             {
                 int rightnum = 0;
                 for (int j = 0; j < num1; j++)
                 {
-                    if (indentT.GetChild(j).name == finishIndentT.GetChild(j).name)
+                    if (order[j].name == finishIndentT.GetChild(j).name)
                         rightnum++;
                 }
 

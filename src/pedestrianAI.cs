@@ -89,6 +89,8 @@ public class pedestrianAI : MonoBehaviour
                     if (Mathf.Abs(rb.velocity.x) > 0.001f) yield return new WaitForSeconds(1.0f / 60);
                     else break;
                 }
+                // The walk's speed ends with it, so an idle pedestrian stands still.
+                rb.velocity = new Vector2(0, 0);
             }
             else if (randchoice == 1)
             {
@@ -133,7 +135,8 @@ public class pedestrianAI : MonoBehaviour
             transform.localScale = new Vector3(1f, 1f, 1f);
         }
         
-        while (Mathf.Abs(disT.position.x - transform.position.x) > 0.05f)
+        // Walks until within 0.05 of the destination or past it, as a step may be wider than that.
+        while ((disT.position.x - transform.position.x) * dir > 0.05f)
         {
             rb.velocity = new Vector2(moveSpd * dir, 0);
             animator.Play("walk");

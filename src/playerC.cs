@@ -59,7 +59,7 @@ public class playerC : MonoBehaviour
                 // Drains hp by hpVec per second, kept between 0 and 100; the slider shows it
                 // rounded to tenths.
                 hp = Mathf.Clamp(hp - hpVec * Time.deltaTime, 0, 100);
-                hpUI.value = Mathf.Round(hp / 100 * 10 +0.5f) / 10;
+                hpUI.value = Mathf.Round(hp / 100 * 10) / 10;
             }
             else
             {

@@ -133,6 +133,8 @@ namespace UnityEngine
             Engine.Step(r);
         }
 
+        public void StopAllCoroutines() => Engine.routines.ForEach(r => r.done |= r.owner == this);
+
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -93,7 +93,7 @@ public class JobTests
         Assert.Equal(100 - Player.hpVec, Player.hp, 2);
         Player.hp = 42;
         Do("wait 0.1");
-        Assert.Equal(0.5f, Shown("hp").GetComponent<Slider>().value);
+        Assert.Equal(0.4f, Shown("hp").GetComponent<Slider>().value);
 
         Player.hp = 0.001f;
         paced = true;
@@ -283,6 +283,8 @@ public class JobTests
         float start = Time.time;
         foodmakingMgr fm = foodmakingMgr.instance;
 
+        // An inactive item between the shown ones is not part of the order.
+        fm.indentT.Cast<Transform>().First(t => !t.gameObject.activeSelf).SetSiblingIndex(1);
         Serve(Order());
         Assert.Equal(1, fm.complete);
         Do("click m_bread");
@@ -340,7 +342,7 @@ public class JobTests
         Load("main");
         GameObject walker = Shown("walker");
         Animator animator = walker.GetComponent<Animator>();
-        bool left = false, right = false;
+        bool left = false, right = false, slid = false;
         for (int i = 0; i < 200 * Engine.FrameRate; i++)
         {
             float x = walker.transform.position.x;
@@ -348,8 +350,10 @@ public class JobTests
             Engine.Frame();
             left |= walking && walker.transform.position.x < x;
             right |= walking && walker.transform.position.x > x;
+            slid |= !walking && walker.transform.position.x != x;
         }
         Assert.True(left && right);
+        Assert.False(slid);
     }
 
     [Fact]
@@ -380,5 +384,15 @@ public class JobTests
         Assert.Equal("1", worker.mode);
         Engine.Run(60, false);
         Assert.NotEqual(83, worker.transform.position.x);
+
+        // A step wider than the stopping window passes the destination, and still rests there.
+        Load("main");
+        pedestrianAI fast = Shown("shopper").GetComponent<pedestrianAI>();
+        fast.gameObject.SetActive(false);
+        fast.moveSpd = 12;
+        fast.transform.position = new Vector3(5.1f, 0);
+        fast.gameObject.SetActive(true);
+        Engine.Run(2, false);
+        Assert.False(fast.gameObject.activeSelf);
     }
 }
