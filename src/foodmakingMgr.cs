@@ -125,34 +125,34 @@ public class foodmakingMgr : MonoBehaviour
             finishIndentBtn.gameObject.SetActive(false);
             
             
-            int num1 =0, num2 =0;
+            int indentNum =0, finishNum =0;
             List<Transform> order = new List<Transform>();
             foreach (Transform i in indentT)
             {
                 if (i.gameObject.activeSelf)
                 {
-                    num1++;
+                    indentNum++;
                     order.Add(i);
                 }
             }
             foreach (Transform i in finishIndentT)
             {
-                if (i.gameObject.activeSelf) num2++;
+                if (i.gameObject.activeSelf) finishNum++;
             }
 
             // A different item count always counts as a fail; otherwise the items must match the
             // order's shown items in name and in order.
-            if (num1 != num2) fail++;
+            if (indentNum != finishNum) fail++;
             else
             {
                 int rightnum = 0;
-                for (int j = 0; j < num1; j++)
+                for (int j = 0; j < indentNum; j++)
                 {
                     if (order[j].name == finishIndentT.GetChild(j).name)
                         rightnum++;
                 }
 
-                if (rightnum == num1)
+                if (rightnum == indentNum)
                 {
                     complete++;
                 }
