@@ -186,7 +186,7 @@ public class foodmakingMgr : MonoBehaviour
             complete--;
             scoring += 200;
         }
-        balance.gameObject.SetActive(true);
+        balance.SetActive(true);
         while (scoring>0)
         {
             scoring -= 10;
@@ -213,7 +213,7 @@ public class foodmakingMgr : MonoBehaviour
         }
         overBtn.gameObject.SetActive(false);
         yield return new WaitForSeconds(0.5f);
-        balance.gameObject.SetActive(false);
+        balance.SetActive(false);
         this.SceneObj.SetActive(true);
         runtime_CountdownText.gameObject.SetActive(false);
         // Disabling this object stops its coroutines, so nothing may follow that needs to run.
