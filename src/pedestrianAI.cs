@@ -24,8 +24,7 @@ public class pedestrianAI : MonoBehaviour
         rb = GetComponent<Rigidbody2D>();
         animator = GetComponent<Animator>();
 
-        float randmize_spdPersent = Random.Range(0.5f, 1.5f);
-        moveSpd = moveSpd * randmize_spdPersent;
+        moveSpd *= Random.Range(0.5f, 1.5f);
         
         animator.speed *= Random.Range(0.5f, 1.5f);
     }
@@ -121,10 +120,10 @@ public class pedestrianAI : MonoBehaviour
         }
 
         int randchoice = Random.Range(0, dstPointList.Count);
-        Transform disT = dstPointList[randchoice];
+        Transform dstT = dstPointList[randchoice];
         
         int dir;
-        if (disT.position.x - transform.position.x > 0)
+        if (dstT.position.x - transform.position.x > 0)
         {
             dir=1;
             transform.localScale = new Vector3(-1f, 1f, 1f);
@@ -136,7 +135,7 @@ public class pedestrianAI : MonoBehaviour
         }
         
         // Walks until within 0.05 of the destination or past it, as a step may be wider than that.
-        while ((disT.position.x - transform.position.x) * dir > 0.05f)
+        while ((dstT.position.x - transform.position.x) * dir > 0.05f)
         {
             rb.velocity = new Vector2(moveSpd * dir, 0);
             animator.Play("walk");
