@@ -72,7 +72,7 @@ public class pedestrianAI : MonoBehaviour
 
                 if (dir < 0)
                 {
-                    transform.localScale = new Vector3(1f, 1f, 1f);
+                    transform.localScale = Vector3.one;
                 }else if (dir > 0)
                 {
                     transform.localScale = new Vector3(-1f, 1f, 1f);
@@ -89,7 +89,7 @@ public class pedestrianAI : MonoBehaviour
                     else break;
                 }
                 // The walk's speed ends with it, so an idle pedestrian stands still.
-                rb.velocity = new Vector2(0, 0);
+                rb.velocity = Vector2.zero;
             }
             else if (randchoice == 1)
             {
@@ -131,7 +131,7 @@ public class pedestrianAI : MonoBehaviour
         else
         {
             dir = -1;
-            transform.localScale = new Vector3(1f, 1f, 1f);
+            transform.localScale = Vector3.one;
         }
         
         // Walks until within 0.05 of the destination or past it, as a step may be wider than that.
